@@ -1,0 +1,18 @@
+namespace AnimationOrTween {
+public enum Trigger {
+	OnClick,
+	OnHover,
+	OnPress,
+	OnHoverTrue,
+	OnHoverFalse,
+	OnPressTrue,
+	OnPressFalse,
+	OnActivate,
+	OnActivateTrue,
+	OnActivateFalse,
+	OnDoubleClick,
+	OnSelect,
+	OnSelectTrue,
+	OnSelectFalse,
+}
+}

@@ -21,6 +21,14 @@ public class GameMgr : MonoBehaviour {
         CaptureTheFlag,
         DeathRace
     }
+
+    public enum G_STATE
+    {
+        Title = -1,
+        InGame = 0,
+        GameOver = 1,
+        Paused = 2
+    }
 	
 	// Kiosk
 	public bool inKioskDemo;

@@ -450,7 +450,7 @@ public class MenuMgr : MonoBehaviour {
 			// this means that the ad is now ready to be shown
 
 			// display the ad, but only if they are on the title screen
-			if( gMgr.gameState == GameMgr.G_STATE.Title && AdMobAndroid.isInterstitalReady())
+			if( gMgr.gameState == (int)GameMgr.G_STATE.Title && AdMobAndroid.isInterstitalReady())
 				AdMobAndroid.displayInterstital();
 		}
 

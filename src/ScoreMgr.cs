@@ -202,7 +202,7 @@ public class ScoreMgr : MonoBehaviour {
 		}
 
 
-		if (gMgr.gMode == GameMgr.G_MODE.SingleMatch){
+		if (gMgr.gMode == GameMgr.G_MODE.SpearMatch){
 			string st = "grp.ach.smatch.";
 			// 15 kills
 			if (!PlayerPrefs.HasKey("grp.ach.smatch.15kills") && gMgr.killCount >= 15) {
@@ -275,6 +275,9 @@ public class ScoreMgr : MonoBehaviour {
 		lastAchievements.Clear();
 	}
 
+	public string HighScoreFor(string gameType) {
+		return this.HighScoreFor(gameType, string.Empty);
+	}
 	public string HighScoreFor(string gameType, string lName) {
 
 		// lName can be empty when we need a global score

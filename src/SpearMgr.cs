@@ -117,7 +117,7 @@ public class SpearMgr : MonoBehaviour {
 	}
 
 	private void ConsiderCancelMultiplier(){
-		if (thrown && !blewUpBarrel && killCount == 0 && ownedBy == gMgr.pc && gMgr.gMode == GameMgr.G_MODE.SingleMatch){
+		if (thrown && !blewUpBarrel && killCount == 0 && ownedBy == gMgr.pc && gMgr.gMode == GameMgr.G_MODE.SpearMatch){
 			gMgr.CancelMultiplier();
 		}
 	}

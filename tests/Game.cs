@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The game started as host/ starts it, on a fresh scene with no saved preferences, driven by the
+/// host's typed commands; what the scripts and stand-ins print is kept in Log.
+/// </summary>
+public class Game {
+	public readonly GameMgr gMgr;
+	readonly StringWriter output = new StringWriter();
+
+	public Game () {
+		PlayerPrefs.DeleteAll();
+		UnityEngine.Random.seed = 7;
+		AdMobAndroidManager.interstitialReceivedAdEvent = null;
+		AdMobAndroid.displayInterstital();
+		PlayGameServices.signedIn = false;
+		Console.SetOut(output);
+		gMgr = Scene.Build();
+		Engine.Frame(Program.FRAME);
+	}
+
+	public Game Do (params string[] commands) {
+		foreach (string c in commands) {
+			Program.Command(gMgr, c);
+		}
+		return this;
+	}
+
+	public string Log { get { return output.ToString(); } }
+
+	// the text of the active label of that name, or null when none is shown
+	public string Label (string name) {
+		GameObject g = GameObject.Find(name);
+		return g == null ? null : g.GetComponent<UILabel>().text;
+	}
+
+	// the screen point of a world position, as "x y" for the typed commands
+	public string At (Vector3 world) {
+		Vector3 p = gMgr.gameCamera.WorldToScreenPoint(world);
+		return p.x.ToString("F0") + " " + p.y.ToString("F0");
+	}
+}

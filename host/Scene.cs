@@ -80,7 +80,9 @@ public static class Scene {
 		Rigidbody body = spear.gameObject.AddComponent<Rigidbody>();
 		body.isKinematic = true;
 		body.useGravity = false;
-		body.drag = 1f;
+		// a throw ends near the point aimed at
+		body.mass = 0.3f;
+		body.drag = 3.6f;
 		BoxCollider tip = spear.gameObject.AddComponent<BoxCollider>();
 		tip.size = new Vector3(2f, 2f, 2f);
 		spear.gameObject.AddComponent<AudioSource>();
@@ -147,14 +149,14 @@ public static class Scene {
 		gMgr.gameCamera = cam;
 
 		// templates
-		GameObject pc = Thrower("Player", 20f);
+		GameObject pc = Thrower("Player", 10f);
 		PcMgr pcMgr = pc.AddComponent<PcMgr>();
 		pcMgr.spear = pc.transform.Find("spear");
 		pcMgr.aimLine = Add<LineRenderer>("aim-line", pc.transform, false).transform;
 		pcMgr.destCube = Make("dest-cube", pc.transform, false).transform;
 		pc.AddComponent<Renderer>();
 		gMgr.pcFab = pc.transform;
-		GameObject npc = Thrower("NPC", 15f);
+		GameObject npc = Thrower("NPC", 5f);
 		npc.AddComponent<Ai1>().spear = npc.transform.Find("spear");
 		gMgr.npcFab = npc.transform;
 

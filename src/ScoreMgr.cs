@@ -532,8 +532,9 @@ public class ScoreMgr : MonoBehaviour {
 		}
 
 		if (updateTotal) {
-			PlayerPrefs.SetFloat("metric." + gt + "." + gMgr.map.leaderboardKey + ".total." + metricType, metric + metricValue);
-			UnityEngine.Debug.Log("METRIC: Set sum for " + metricType + ": " + (metric + metricValue));
+			float total = PlayerPrefs.GetFloat("metric." + gt + "." + gMgr.map.leaderboardKey + ".total." + metricType) + metricValue;
+			PlayerPrefs.SetFloat("metric." + gt + "." + gMgr.map.leaderboardKey + ".total." + metricType, total);
+			UnityEngine.Debug.Log("METRIC: Set sum for " + metricType + ": " + total);
 		}
 	}
 
@@ -547,8 +548,9 @@ public class ScoreMgr : MonoBehaviour {
 		}
 		
 		if (updateTotal) {
-			PlayerPrefs.SetInt("metric." + gt + "." + gMgr.map.leaderboardKey + ".total." + metricType, metric + metricValue);
-			UnityEngine.Debug.Log("METRIC: Set sum for " + metricType + ": " + (metric + metricValue));
+			int total = PlayerPrefs.GetInt("metric." + gt + "." + gMgr.map.leaderboardKey + ".total." + metricType) + metricValue;
+			PlayerPrefs.SetInt("metric." + gt + "." + gMgr.map.leaderboardKey + ".total." + metricType, total);
+			UnityEngine.Debug.Log("METRIC: Set sum for " + metricType + ": " + total);
 		}
 	}
 

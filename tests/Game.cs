@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -13,8 +14,13 @@ public class Game {
 	public readonly GameMgr gMgr;
 	readonly StringWriter output = new StringWriter();
 
-	public Game () {
-		PlayerPrefs.DeleteAll();
+	public Game () : this(true) { }
+
+	// a device's second run keeps its PlayerPrefs
+	public Game (bool fresh) {
+		if (fresh) {
+			PlayerPrefs.DeleteAll();
+		}
 		UnityEngine.Random.seed = 7;
 		AdMobAndroidManager.interstitialReceivedAdEvent = null;
 		AdMobAndroid.displayInterstital();
@@ -32,6 +38,39 @@ public class Game {
 	}
 
 	public string Log { get { return output.ToString(); } }
+
+	public Game Play () {
+		return Do("click Button-Play", "wait 2");
+	}
+
+	public List<Transform> Npcs {
+		get {
+			List<Transform> npcs = new List<Transform>();
+			foreach (Transform npc in gMgr.npcContainer) {
+				npcs.Add(npc);
+			}
+			return npcs;
+		}
+	}
+
+	public Game Tap (Vector3 world) {
+		return Do("down " + At(world), "up " + At(world));
+	}
+
+	// a hold long enough to aim, then the release
+	public Game Throw (Vector3 world) {
+		return Do("down " + At(world), "wait 0.3", "up " + At(world));
+	}
+
+	// NPCs that stand still and never throw, for jobs that are not theirs
+	public Game Calm () {
+		foreach (Transform npc in Npcs) {
+			npc.GetComponent<NavMeshAgent>().enabled = false;
+			npc.GetComponent<Ai1>().enabled = false;
+			npc.GetComponent<Ai1>().CancelInvoke();
+		}
+		return this;
+	}
 
 	// the text of the active label of that name, or null when none is shown
 	public string Label (string name) {

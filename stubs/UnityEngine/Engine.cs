@@ -45,6 +45,7 @@ namespace UnityEngine {
 		public static void Load (Action build) {
 			foreach (GameObject g in objects) {
 				g.destroyed = true;
+				g.components.ForEach(c => c.destroyed = true);
 			}
 			objects.Clear();
 			pendingDestroy.Clear();

@@ -39,8 +39,9 @@ public class Game {
 
 	public string Log { get { return output.ToString(); } }
 
+	// from the title card or the game-over card
 	public Game Play () {
-		return Do("click Button-Play", "wait 2");
+		return Do(GameObject.Find("Button-Play") != null ? "click Button-Play" : "click Button-Again", "wait 2");
 	}
 
 	public List<Transform> Npcs {

@@ -139,4 +139,36 @@ public class PlayTests {
 		Assert.Equal("+12,595 x2", game.Label("award-amount"));
 		Assert.Equal(12595 * 3, g.actualScore);
 	}
+
+	[Fact]
+	public void ASpearMatchThrowThatKillsNothingCancelsTheMultiplier () {
+		Game game = new Game().Play().Calm();
+		GameMgr g = game.gMgr;
+		game.Npcs[0].position = new Vector3(-7f, 0f, 0f);
+		game.Throw(new Vector3(-7f, 0f, 0f)).Do("wait 2");
+		// the throw that killed stopped and was picked up, and the multiplier stays
+		Assert.False(g.pc.GetComponent<PcMgr>().spearMgr.thrown);
+		Assert.Equal("2x", game.Label("multiplier"));
+		game.Throw(new Vector3(0f, 0f, -7f)).Do("wait 2");
+		Assert.Equal(string.Empty, g.uiLabelMultInGamePerm.text);
+		Assert.NotNull(game.Label("centre-multiplier-lost"));
+	}
+
+	[Fact]
+	public void NoMoreThanFiveNpcs () {
+		Game game = new Game().Play().Do("key Alpha1", "key Alpha1", "key Alpha1", "key Alpha1");
+		Assert.Equal(5, game.gMgr.npcContainer.childCount);
+	}
+
+	[Fact]
+	public void ThePlayAreaFollowsTheScreensAspect () {
+		Screen.width = 960;
+		try {
+			Game game = new Game();
+			Assert.Equal(60f, game.gMgr.surfaceMaxX, 3);
+			Assert.Equal(-59.5f, game.gMgr.leftBarrier.position.x, 3);
+		} finally {
+			Screen.width = 1280;
+		}
+	}
 }

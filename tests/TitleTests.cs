@@ -87,4 +87,12 @@ public class TitleTests {
 		// featureCap is one
 		Assert.Equal(1, g.features.childCount);
 	}
+
+	[Fact]
+	public void AnEmptyLeaderboardKeyFallsBackToJungle () {
+		Game game = new Game().Do("click Button-Next-Map", "wait 0.2");
+		game.gMgr.map.leaderboardKey = string.Empty;
+		game.Do("click Button-Next-Mode", "wait 0.2");
+		Assert.Equal("jungle 5kills", game.gMgr.mMgr.mmUnachievedButtons.Find("_ach1").Find("Label").GetComponent<UILabel>().text);
+	}
 }

@@ -4,7 +4,7 @@ using Xunit;
 public class SceneryTests {
 
 	[Fact]
-	public void ScenerytweensMoveTheirObjectsForever () {
+	public void SceneryTweens () {
 		Game game = new Game();
 		GameObject g = new GameObject("spinner");
 		TweenRotate spin = g.AddComponent<TweenRotate>();

@@ -4,7 +4,7 @@ using Xunit;
 public class WorldTests {
 
 	[Fact]
-	public void NpcsThrowAtAPlayerFacingAwayAndKillHim () {
+	public void Npcs () {
 		Game game = new Game().Play().Calm();
 		GameMgr g = game.gMgr;
 		Transform npc = game.Npcs[0];

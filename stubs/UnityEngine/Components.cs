@@ -104,7 +104,6 @@ namespace UnityEngine {
 	public class AudioClip : Object { }
 
 	public class AudioSource : Behaviour {
-		public AudioClip clip;
 		public bool isPlaying;
 		public void Play () { isPlaying = true; }
 		public void PlayOneShot (AudioClip oneShot) { isPlaying = true; }

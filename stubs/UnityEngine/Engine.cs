@@ -314,8 +314,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public bool isDone { get { return request == null || request.IsCompleted; } }
-
 		internal void Wait () {
 			if (request == null) {
 				return;

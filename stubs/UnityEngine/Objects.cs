@@ -37,8 +37,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public override string ToString () { return name; }
-
 		/// <summary>
 		/// A deep copy of the object, its children and their components; references that point
 		/// inside the copied hierarchy point at the copies.
@@ -344,19 +342,15 @@ namespace UnityEngine {
 			get { return localRotation.eulerAngles; }
 			set { localRotation = Quaternion.Euler(value); }
 		}
-		public Vector3 eulerAngles {
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public int childCount { get { return children.Count; } }
 
-		public Vector3 TransformPoint (Vector3 p) {
+		internal Vector3 TransformPoint (Vector3 p) {
 			return position + rotation * Vector3.Scale(lossyScale, p);
 		}
-		public Vector3 InverseTransformPoint (Vector3 p) {
+		internal Vector3 InverseTransformPoint (Vector3 p) {
 			Vector3 s = lossyScale, l = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(l.x / s.x, l.y / s.y, l.z / s.z);
 		}

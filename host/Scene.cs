@@ -23,7 +23,7 @@ public static class Scene {
 	static GameObject Make (string name, Transform parent, bool active) {
 		GameObject g = new GameObject(name);
 		g.transform.parent = parent;
-		g.activeSelf = active;
+		g.SetActive(active);
 		return g;
 	}
 

@@ -104,8 +104,8 @@ namespace UnityEngine {
 	public class GameObject : Object {
 		internal readonly List<Component> components = new List<Component>();
 		public string tag = "Untagged";
-		public bool activeSelf = true;
-		public Transform transform;
+		public bool activeSelf { get; internal set; } = true;
+		public Transform transform { get; private set; }
 
 		public GameObject (string name) {
 			this.name = name;

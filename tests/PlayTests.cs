@@ -113,7 +113,7 @@ public class PlayTests {
 		GameMgr g = game.gMgr;
 		game.Npcs[0].position = new Vector3(-20f, 0f, 0f);
 		game.Throw(new Vector3(-20f, 0f, 0f));
-		while (g.killCount == 0) {
+		for (int i = 0; i < 50 && g.killCount == 0; i++) {
 			game.Do("wait 0.04");
 		}
 		// the shown score counts up to the real one

@@ -255,28 +255,20 @@ namespace UnityEngine {
 		/// <summary>
 		/// Calls a method of this script by name, private ones included, as the engine does.
 		/// </summary>
-		internal bool Call (string methodName) {
-			string key = GetType().FullName + "." + methodName;
+		internal bool Call (string methodName, params object[] args) {
+			Type[] types = Array.ConvertAll(args, a => a.GetType());
+			string key = GetType().FullName + "." + methodName + "/" + args.Length;
 			MethodInfo m;
 			if (!methods.TryGetValue(key, out m)) {
 				for (Type t = GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType) {
-					m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+					m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, types, null);
 				}
 				methods[key] = m;
 			}
 			if (m == null) {
 				return false;
 			}
-			m.Invoke(this, null);
-			return true;
-		}
-
-		internal bool Call (string methodName, object arg) {
-			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if (m == null) {
-				return false;
-			}
-			m.Invoke(this, new object[] { arg });
+			m.Invoke(this, args);
 			return true;
 		}
 

@@ -357,8 +357,10 @@ public class GameMgr : MonoBehaviour {
 		// remove pc junk
 		pc.GetComponent<PcMgr>().CleanUpAndDie();
 		
-		// blank scheduled procedures
+		// blank scheduled procedures, and the award labels they would have hidden
 		CancelInvoke();
+		HideScoreIncrLabels();
+		HideScoreIncrAttLabel();
 		// Cleared so the next StartGame rebuilds the scenery.
 		madeScenery = false;
 	}

@@ -186,6 +186,8 @@ public class MenuMgr : MonoBehaviour {
 
 	public void ShowTitleCard () {
 
+		gMgr.gameState = (int)GameMgr.G_STATE.Title;
+
 		BuildListOfAchievements();
 
 		UpdateTitleCardScores();

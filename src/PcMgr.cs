@@ -95,15 +95,14 @@ public class PcMgr : MonoBehaviour {
 
 		bool anew = false;
 
-		// After a cancel, all input is ignored until every finger and button is released, so the
-		// release does not fire a move or throw.
+		// After a cancel, all input is ignored until every finger and button is released, and in
+		// the frame of that release too, so the release does not fire a move or throw.
 		if (cancelTouches) {
 
 			if (Input.touchCount == 0 && !Input.GetMouseButton(0) && !Input.GetMouseButton(1)) { //mouse 1 is 2-finger click on Mac
 				cancelTouches = false;
-			} else {
-				return;
 			}
+			return;
 		}
 
 

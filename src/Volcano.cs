@@ -33,13 +33,13 @@ public class Volcano : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		// One eruption chain per play while gameState is 0; leaving it cancels every pending
-		// Invoke, TriggerPfx included.
+		// One eruption chain per play while gameState is 0; leaving it cancels the pending
+		// eruption, and the puffs of TriggerPfx go on.
 		if( !started && gMgr.gameState == 0) {
 			Erupt();
 			started = true;
 		} else if ( started && gMgr.gameState != 0 ) {
-			CancelInvoke();
+			CancelInvoke("Erupt");
 			started = false;
 		}
 	}

@@ -41,6 +41,7 @@ public class PlayTests {
 		// two fingers cancel the aim, and the release does nothing
 		game.Do("touch 100 100 200 200", "touch", "up 400 300");
 		Assert.False(pc.aimLine.gameObject.activeSelf);
+		Assert.False(pc.destCube.gameObject.activeSelf);
 		Assert.False(pc.spearMgr.thrown);
 		Assert.True(g.uiInGameInstructions.gameObject.activeSelf);
 		game.Throw(new Vector3(-40f, 0f, 0f));
@@ -138,6 +139,10 @@ public class PlayTests {
 		game.Throw(next.position).Do("wait 1");
 		Assert.Equal("+12,595 x2", game.Label("award-amount"));
 		Assert.Equal(12595 * 3, g.actualScore);
+		// the last award does not stay into the next game
+		game.Do("key Escape").Play();
+		Assert.Null(game.Label("award"));
+		Assert.Null(game.Label("award-amount"));
 	}
 
 	[Fact]

@@ -50,17 +50,20 @@ public class ServiceTests {
 	[Fact]
 	public void Ads () {
 		Game game = new Game();
-		// one that arrives while the title is up shows
-		AdMobAndroid.requestInterstital("unit");
-		Assert.Contains("AdMob shows an interstitial", game.Log);
-		Assert.False(AdMobAndroid.isInterstitalReady());
-		// the third game over requests one, and the next shows it
+		// the third game over requests one; it arrives a second later and shows on the title
 		for (int i = 0; i < 3; i++) {
 			game.Play().Do("key Escape");
 		}
 		Assert.Contains("AdMob request interstitial YOUR_ADMOB_INTERSTITIAL_UNIT_ID", game.Log);
+		Assert.False(AdMobAndroid.isInterstitalReady());
+		game.Do("click Button-Back", "wait 2");
+		Assert.Contains("AdMob shows an interstitial", game.Log);
+		// one that arrives in a game stays ready, and the game over shows it
+		game.Play().Calm();
+		AdMobAndroid.requestInterstital("unit");
+		game.Do("wait 1.1");
 		Assert.True(AdMobAndroid.isInterstitalReady());
-		game.Play().Do("key Escape");
+		game.Do("key Escape");
 		Assert.False(AdMobAndroid.isInterstitalReady());
 		Assert.Equal(3, game.Log.Split("AdMob shows an interstitial").Length);
 	}

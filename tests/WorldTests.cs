@@ -116,5 +116,10 @@ public class WorldTests {
 		Assert.True(npc == null);
 		Assert.Equal(0, g.actualScore);
 		Assert.Equal(0, g.killCount);
+		// the puffs go on after the game
+		game.Do("key Escape");
+		int puffs = volcano.pfxOnErupt.particleCount;
+		game.Do("wait 3");
+		Assert.True(volcano.pfxOnErupt.particleCount > puffs);
 	}
 }

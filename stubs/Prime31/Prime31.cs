@@ -4,17 +4,14 @@ using System;
 using UnityEngine;
 
 public static class AdMobAndroid {
-	static bool ready;
+	internal static bool ready;
 
 	public static void init (string publisherId) { Debug.Log("AdMob init " + publisherId); }
 
-	// the requested ad arrives at once
+	// the requested ad arrives one second of game time later, as on a device
 	public static void requestInterstital (string unitId) {
 		Debug.Log("AdMob request interstitial " + unitId);
-		ready = true;
-		if (AdMobAndroidManager.interstitialReceivedAdEvent != null) {
-			AdMobAndroidManager.interstitialReceivedAdEvent();
-		}
+		new GameObject("AdMobAndroidManager").AddComponent<AdMobAndroidManager>().Invoke("Arrive", 1f);
 	}
 
 	public static bool isInterstitalReady () { return ready; }
@@ -25,8 +22,17 @@ public static class AdMobAndroid {
 	}
 }
 
-public static class AdMobAndroidManager {
+// the plug-in's manager, on an object of its own, raises the arrival of an ad
+public class AdMobAndroidManager : MonoBehaviour {
 	public static Action interstitialReceivedAdEvent;
+
+	void Arrive () {
+		AdMobAndroid.ready = true;
+		if (interstitialReceivedAdEvent != null) {
+			interstitialReceivedAdEvent();
+		}
+		Destroy(gameObject);
+	}
 }
 
 public static class PlayGameServices {

@@ -280,6 +280,10 @@ namespace UnityEngine {
 			Engine.invokes.RemoveAll(p => p.target == this);
 		}
 
+		public void CancelInvoke (string methodName) {
+			Engine.invokes.RemoveAll(p => p.target == this && p.method == methodName);
+		}
+
 		public void StartCoroutine (IEnumerator routine) {
 			Engine.Coroutine c = new Engine.Coroutine { owner = this, routine = routine };
 			if (c.Step()) {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
@@ -16,13 +17,23 @@ public static class Program {
 			UnityEngine.Random.seed = int.Parse(args[0]);
 		}
 		PlayerPrefs.Load(PREFS_FILE);
-		GameMgr gMgr = Scene.Build();
-		Engine.Frame(FRAME);
+		GameMgr gMgr = Start();
 		string line;
 		while ((line = Console.ReadLine()) != null) {
 			Command(gMgr, line);
 			PlayerPrefs.Save(PREFS_FILE);
 		}
+	}
+
+	/// <summary>
+	/// Builds the scene and runs the frames that starting takes: the scripts' Start, then the
+	/// Start of what they add (the client's report).
+	/// </summary>
+	public static GameMgr Start () {
+		GameMgr gMgr = Scene.Build();
+		Engine.Frame(FRAME);
+		Engine.Frame(FRAME);
+		return gMgr;
 	}
 
 	static float Num (string s) {
@@ -76,8 +87,9 @@ public static class Program {
 	}
 
 	/// <summary>
-	/// What the screen shows: the active labels, and where the player, NPCs, barrels, skins, the
-	/// race checkpoint and the flag stand on the screen.
+	/// What the screen shows: the active labels, the buttons with no text of their own, the tips
+	/// and instructions, and where the player, NPCs, barrels, skins, the race checkpoint and the
+	/// flag stand on the screen.
 	/// </summary>
 	static void Show (GameMgr gMgr) {
 		foreach (UILabel label in Engine.All<UILabel>()) {
@@ -87,6 +99,20 @@ public static class Program {
 				Console.WriteLine(who + ": " + label.text.Trim().Replace("\n", " / "));
 			}
 		}
+		List<string> shown = new List<string>();
+		foreach (UiButtons button in Engine.All<UiButtons>()) {
+			if (button.GetComponent<UILabel>().text == string.Empty) {
+				shown.Add(button.name);
+			}
+		}
+		foreach (Transform tip in new[] { gMgr.tipTouchToCancel, gMgr.tipSkinning, gMgr.uiInGameInstructions }) {
+			if (tip.gameObject.activeInHierarchy) {
+				shown.Add(tip.name);
+			}
+		}
+		if (shown.Count > 0) {
+			Console.WriteLine("shown: " + string.Join(", ", shown));
+		}
 		if (gMgr.gameState != (int)GameMgr.G_STATE.InGame && gMgr.gameState != (int)GameMgr.G_STATE.Paused) {
 			return;
 		}
@@ -95,9 +121,16 @@ public static class Program {
 			Point(gMgr, "npc " + npc.name, npc);
 		}
 		foreach (Transform feature in gMgr.features) {
-			Point(gMgr, feature.GetComponent<FeatureSkin>() != null ? "skin" : "barrel", feature);
+			FeatureBarrel barrel = feature.GetComponent<FeatureBarrel>();
+			// a barrel until it has blown up
+			if (barrel == null) {
+				Point(gMgr, "skin", feature);
+			} else if (barrel.barrelRender.gameObject.activeSelf) {
+				Point(gMgr, "barrel", feature);
+			}
 		}
-		if (gMgr.gmodeDeathRaceRoot.gameObject.activeSelf) {
+		// the checkpoint while its cube shows: it blinks before the legs reset
+		if (gMgr.gmodeDeathRaceRoot.GetComponent<DeathRaceMgr>().renderCube.gameObject.activeInHierarchy) {
 			Point(gMgr, "checkpoint", gMgr.gmodeDeathRaceRoot);
 		}
 		if (gMgr.gmodeCtfRoot.gameObject.activeSelf) {

@@ -257,8 +257,11 @@ public static class Scene {
 		mMgr.labelGameCentreCentre = Label("gc-centre", gc, true);
 		Button("Button-web", gMgr.uiTitle);
 		Button("Button-review", gMgr.uiTitle);
+		// their first text, which the scripts set only on a change
 		mMgr.labelMapName = Label("map-name", gMgr.uiTitle, true);
+		mMgr.labelMapName.text = gMgr.defaultMap.mapName;
 		mMgr.labelModeName = Label("mode-name", gMgr.uiTitle, true);
+		mMgr.labelModeName.text = "Spear Match";
 		mMgr.mmAchievementButtons = Achievements("map-achieved", gMgr.uiTitle, "_ach");
 		mMgr.mmUnachievedButtons = Achievements("map-unachieved", gMgr.uiTitle, "_ach");
 		mMgr.mtAchievementButtons = Achievements("mode-achieved", gMgr.uiTitle, "_tach");
@@ -301,6 +304,7 @@ public static class Scene {
 		gMgr.uiLabelScoreAmtLabelCentre = Label("centre-amount", centre, false);
 		gMgr.uiLabelMultCentre = Label("centre-multiplier", centre, false);
 		gMgr.uiLabelMultLostCentre = Label("centre-multiplier-lost", centre, false);
+		gMgr.uiLabelMultLostCentre.text = "MULTIPLIER LOST";
 		gMgr.uiInGame3 = Make("ingame3", ui, true).transform;
 		gMgr.uiInGameInstructions = Make("instructions", ui, false).transform;
 		gMgr.tipTouchToCancel = Make("tip-cancel", ui, false).transform;

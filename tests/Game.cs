@@ -26,8 +26,7 @@ public class Game {
 		AdMobAndroid.displayInterstital();
 		PlayGameServices.signedIn = false;
 		Console.SetOut(output);
-		gMgr = Scene.Build();
-		Engine.Frame(Program.FRAME);
+		gMgr = Program.Start();
 	}
 
 	public Game Do (params string[] commands) {

@@ -12,6 +12,8 @@ public class GameOverTests {
 		game.Do("wait 0.3", "touch 1270 710", "touch", "wait 0.6");
 		Assert.Equal(2, g.gameState);
 		Assert.True(g.uiPause.gameObject.activeSelf);
+		game.Do("show");
+		Assert.Contains("shown: Button-Resume, Button-Quit", game.Log);
 		game.Do("click Button-Resume");
 		Assert.Equal(0, g.gameState);
 		Assert.False(g.uiPause.gameObject.activeSelf);

@@ -156,7 +156,7 @@ public class PlayTests {
 		Assert.Equal("2x", game.Label("multiplier"));
 		game.Throw(new Vector3(0f, 0f, -7f)).Do("wait 2");
 		Assert.Equal(string.Empty, g.uiLabelMultInGamePerm.text);
-		Assert.NotNull(game.Label("centre-multiplier-lost"));
+		Assert.Equal("MULTIPLIER LOST", game.Label("centre-multiplier-lost"));
 	}
 
 	[Fact]

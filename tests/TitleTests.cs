@@ -9,6 +9,8 @@ public class TitleTests {
 		GameMgr g = game.gMgr;
 		Assert.Equal("(Spear Match) YOUR HIGH SCORE: 0", game.Label("label-score-mode"));
 		Assert.Equal("(ALL MAPS) YOUR HIGH SCORE: 0", game.Label("label-score-allmaps"));
+		Assert.Equal("Jungle", game.Label("map-name"));
+		Assert.Equal("Spear Match", game.Label("mode-name"));
 		Assert.Equal("High", game.Label("gc-game"));
 		Assert.Equal("Scores", game.Label("gc-centre"));
 		Assert.Equal(79.5f, g.rightBarrier.position.x);
@@ -19,10 +21,9 @@ public class TitleTests {
 		Assert.False(g.uiInGame1.gameObject.activeSelf);
 		Assert.Contains("PlayGameServices sign-in", game.Log);
 		Assert.Contains("AdMob init", game.Log);
-		game.Do("wait 0.1");
 		Assert.Contains("WWW Error: no network: could not reach http://scores.brateno.example/client/?clientid=" + g.clientId, game.Log);
 		// the next run reads the id back and reports nothing
-		Game again = new Game(false).Do("wait 0.1");
+		Game again = new Game(false);
 		Assert.Equal(g.clientId, again.gMgr.clientId);
 		Assert.DoesNotContain("/client/", again.Log);
 	}

@@ -28,6 +28,7 @@ public class FireForget : MonoBehaviour
         {
             Debug.Log("WWW Error: " + www.error);
         }
+		www.Dispose();
 
 		// Removes only this component and leaves the GameObject in place.
 		Destroy (this);

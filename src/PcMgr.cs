@@ -169,16 +169,17 @@ public class PcMgr : MonoBehaviour {
 
 			Ray ray = Camera.mainCamera.ScreenPointToRay(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Camera.mainCamera.transform.position.z));
 			RaycastHit hit;
-			Physics.Raycast(ray, out hit);
+			if (Physics.Raycast(ray, out hit)) {
 
-			nmagent.SetDestination(hit.point);
-			destCube.parent = gMgr.transform;
-			destCube.position = hit.point;
-			destCube.gameObject.SetActive(true);
+				nmagent.SetDestination(hit.point);
+				destCube.parent = gMgr.transform;
+				destCube.position = hit.point;
+				destCube.gameObject.SetActive(true);
 
-			audio.PlayOneShot(gMgr.GetPcMoveSound());
+				audio.PlayOneShot(gMgr.GetPcMoveSound());
 
-			ResetMoveTime();
+				ResetMoveTime();
+			}
 			touchTime = 0.0f;
 		}
 

@@ -50,7 +50,6 @@ public class ScoreMgr : MonoBehaviour {
 				PlayGameServices.showLeaderboards();
 			} else {
 				// weep and cry
-				retryCount++;
 				Invoke("ShowGCTopLevelRetry", 1.0f);
 			}
 		}

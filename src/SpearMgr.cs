@@ -141,6 +141,7 @@ public class SpearMgr : MonoBehaviour {
 
 		killCount = 0;
 		thrown = false;
+		timeThrown = 0.0f;
 		discarded = false;
 		blewUpBarrel = false;
 	}
@@ -153,7 +154,7 @@ public class SpearMgr : MonoBehaviour {
 
 		// work out our force to throw
 		float proposedLength = (ownedBy.position - at).magnitude;
-		float forceX = proposedLength / THROW_MAX_DISTANCE * THROW_START_FORCE;
+		float forceX = Mathf.Clamp01(proposedLength / THROW_MAX_DISTANCE) * THROW_START_FORCE;
 
 		thrown = true;
 		throwForce = forceX;

@@ -298,7 +298,7 @@ namespace UnityEngine {
 	/// A web request: a real HTTP GET to a loopback host; any other host fails as on a device with
 	/// no network, which these machines are.
 	/// </summary>
-	public class WWW {
+	public class WWW : IDisposable {
 		static readonly HttpClient client = new HttpClient();
 		readonly Task<string> request;
 		public string error;
@@ -322,6 +322,12 @@ namespace UnityEngine {
 				data = request.Result;
 			} catch (AggregateException e) {
 				error = e.InnerException.Message;
+			}
+		}
+
+		public void Dispose () {
+			if (request != null) {
+				request.Dispose();
 			}
 		}
 

@@ -80,7 +80,9 @@ public class lava : MonoBehaviour {
 		collider.enabled = false;
 		
 		// explosi贸n para mover cosas cercanas
-		rigidbody.AddExplosionForce(100, transform.position, gMgr.GetPlayAreaDistance(0.5f));
+		foreach (Collider near in Physics.OverlapSphere(transform.position, gMgr.GetPlayAreaDistance(0.5f)))
+			if (near.rigidbody != null)
+				near.rigidbody.AddExplosionForce(100, transform.position, gMgr.GetPlayAreaDistance(0.5f));
 		rigidbody.isKinematic = true;
 		
 		// calculamos distancia en que debe estar una unidad para morir

@@ -1,6 +1,6 @@
 // Stand-in for the game engine's physics (UnityEngine), kept plain: axis-aligned box colliders,
 // bodies moved each fixed step with no collision response, OnCollisionEnter on first overlap,
-// and ray casts against the boxes.
+// and ray casts and sphere overlaps against the boxes.
 using System;
 using System.Collections.Generic;
 
@@ -57,11 +57,11 @@ namespace UnityEngine {
 			}
 		}
 
-		// an impulse away from the centre, falling off to nothing at radius
+		// a force away from the centre, falling off to nothing at radius
 		public void AddExplosionForce (float explosionForce, Vector3 explosionPosition, float explosionRadius) {
 			Vector3 d = transform.position - explosionPosition;
-			if (!kinematic && d.magnitude < explosionRadius) {
-				velocity += d.normalized * (explosionForce * (1f - d.magnitude / explosionRadius) / mass);
+			if (d.magnitude < explosionRadius) {
+				AddForce(d.normalized * (explosionForce * (1f - d.magnitude / explosionRadius)));
 			}
 		}
 	}
@@ -130,6 +130,22 @@ namespace UnityEngine {
 					((MonoBehaviour)c).Call("OnCollisionEnter", new Collision { gameObject = with });
 				}
 			}
+		}
+
+		/// <summary>
+		/// The enabled colliders whose boxes reach into the sphere.
+		/// </summary>
+		public static Collider[] OverlapSphere (Vector3 position, float radius) {
+			List<Collider> found = new List<Collider>();
+			foreach (Collider c in Engine.All<Collider>()) {
+				Vector3 min, max;
+				c.GetBounds(out min, out max);
+				Vector3 nearest = new Vector3(Mathf.Clamp(position.x, min.x, max.x), Mathf.Clamp(position.y, min.y, max.y), Mathf.Clamp(position.z, min.z, max.z));
+				if (c.enabled && Vector3.Distance(nearest, position) <= radius) {
+					found.Add(c);
+				}
+			}
+			return found.ToArray();
 		}
 
 		public static bool Raycast (Ray ray, out RaycastHit hit) {
